@@ -1,0 +1,1069 @@
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+using IConnectionPointContainer = System.Runtime.InteropServices.ComTypes.IConnectionPointContainer;
+using IConnectionPoint = System.Runtime.InteropServices.ComTypes.IConnectionPoint;
+
+namespace ET
+{
+    /// <summary>
+    /// Exposes the workbook event interface over a COM connection point. Every subscribed handler
+    /// gets its own sink helper and advise cookie, tracked in m_aEventSinkHelpers, and the
+    /// connection point is released once the last sink is removed.
+    /// </summary>
+    internal sealed class _WorkbookEvents_EventProvider : _WorkbookEvents_Event, IDisposable
+    {
+        /// <summary>
+        /// Kept for the object's lifetime so the connection point can be looked up again after it
+        /// has been released.
+        /// </summary>
+        private IConnectionPointContainer m_ConnectionPointContainer;
+        /// <summary>
+        /// Null until the first subscription, and null again after the last removal or after
+        /// Dispose.
+        /// </summary>
+        private ArrayList m_aEventSinkHelpers;
+
+        /// <summary>
+        /// Null means "not connected". Every add method checks it to decide whether Init must run
+        /// first.
+        /// </summary>
+        private IConnectionPoint m_ConnectionPoint;
+
+        /// <summary>
+        /// Looks up the event connection point for the interface identified by the GUID below, and
+        /// starts an empty sink list. A failing lookup HRESULT surfaces as an exception through COM
+        /// interop, and the fields are then left unset.
+        /// </summary>
+        private void Init()
+        {
+            IConnectionPoint tmp = null;
+            Guid guid = new Guid(new byte[] { 3, 32, 84, 69, 80, 87, 0, 83, 75, 73, 78, 71, 83, 79, 70, 84 });
+            m_ConnectionPointContainer.FindConnectionPoint(ref guid, out tmp);
+            m_ConnectionPoint = (IConnectionPoint)tmp;
+            m_aEventSinkHelpers = new ArrayList();
+        }
+
+		/// <summary>
+		/// Connects the connection point on first use, then advises a new sink that carries only
+		/// this handler.
+		/// </summary>
+		public void add_BeforeClose(_WorkbookEvents_BeforeCloseEventHandler handler)
+		{
+            // Add and remove share one lock on this instance. That keeps the list, the cookies and
+            // the connection point consistent when callers are on different threads.
+            lock(this)
+			{
+                // Also true after the last handler was removed or after Dispose, so subscribing
+                // again rebuilds the connection.
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                // Advise runs before anything is recorded. If it throws, the list is left
+                // unchanged and no cookie is kept.
+                m_ConnectionPoint.Advise((object)val, out num);
+				// The cookie is the only way to detach this sink later through Unadvise.
+				val.m_dwCookie = num;
+				val.m_BeforeCloseDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Detaches only the first sink whose BeforeClose delegate equals the handler. A handler
+		/// added twice must be removed twice. A null handler, or one that was never added, changes
+		/// nothing.
+		/// </summary>
+		public void remove_BeforeClose(_WorkbookEvents_BeforeCloseEventHandler handler)
+		{
+			lock(this)
+			{
+				// Null when nothing is subscribed, which makes removal before any add a no-op.
+				if (m_aEventSinkHelpers != null)
+				{
+					// Count is read before RemoveAt, so count == 1 below means the list has just
+					// become empty.
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						// Sinks created for other events leave this delegate null and are skipped.
+						if (val.m_BeforeCloseDelegate != null && ((Delegate)val.m_BeforeCloseDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							// With no sinks left, the connection point is released and both fields
+							// are nulled, so the next add calls Init again.
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							// Stopping here matters: the list has shrunk and count is now stale.
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for BeforeSave.
+		/// </summary>
+		public void add_BeforeSave(_WorkbookEvents_BeforeSaveEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_BeforeSaveDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching BeforeSave sink. The connection point is released when it was
+		/// the last sink of any event.
+		/// </summary>
+		public void remove_BeforeSave(_WorkbookEvents_BeforeSaveEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_BeforeSaveDelegate != null && ((Delegate)val.m_BeforeSaveDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for Open.
+		/// </summary>
+		public void add_Open(_WorkbookEvents_OpenEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_OpenDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching Open sink. The connection point is released when it was the
+		/// last sink of any event.
+		/// </summary>
+		public void remove_Open(_WorkbookEvents_OpenEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_OpenDelegate != null && ((Delegate)val.m_OpenDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for Activate.
+		/// </summary>
+		public void add_Activate(_WorkbookEvents_ActivateEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_ActivateDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching Activate sink. The connection point is released when it was
+		/// the last sink of any event.
+		/// </summary>
+		public void remove_Activate(_WorkbookEvents_ActivateEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_ActivateDelegate != null && ((Delegate)val.m_ActivateDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for Deactivate.
+		/// </summary>
+		public void add_Deactivate(_WorkbookEvents_DeactivateEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_DeactivateDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching Deactivate sink. The connection point is released when it was
+		/// the last sink of any event.
+		/// </summary>
+		public void remove_Deactivate(_WorkbookEvents_DeactivateEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_DeactivateDelegate != null && ((Delegate)val.m_DeactivateDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for SheetActivate.
+		/// </summary>
+		public void add_SheetActivate(_WorkbookEvents_SheetActivateEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_SheetActivateDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching SheetActivate sink. The connection point is released when it
+		/// was the last sink of any event.
+		/// </summary>
+		public void remove_SheetActivate(_WorkbookEvents_SheetActivateEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_SheetActivateDelegate != null && ((Delegate)val.m_SheetActivateDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for SheetDeactivate.
+		/// </summary>
+		public void add_SheetDeactivate(_WorkbookEvents_SheetDeactivateEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_SheetDeactivateDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching SheetDeactivate sink. The connection point is released when
+		/// it was the last sink of any event.
+		/// </summary>
+		public void remove_SheetDeactivate(_WorkbookEvents_SheetDeactivateEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_SheetDeactivateDelegate != null && ((Delegate)val.m_SheetDeactivateDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for SheetBeforeDoubleClick.
+		/// </summary>
+		public void add_SheetBeforeDoubleClick(_WorkbookEvents_SheetBeforeDoubleClickEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_SheetBeforeDoubleClickDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching SheetBeforeDoubleClick sink. The connection point is released
+		/// when it was the last sink of any event.
+		/// </summary>
+		public void remove_SheetBeforeDoubleClick(_WorkbookEvents_SheetBeforeDoubleClickEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_SheetBeforeDoubleClickDelegate != null && ((Delegate)val.m_SheetBeforeDoubleClickDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for SheetBeforeRightClick.
+		/// </summary>
+		public void add_SheetBeforeRightClick(_WorkbookEvents_SheetBeforeRightClickEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_SheetBeforeRightClickDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching SheetBeforeRightClick sink. The connection point is released
+		/// when it was the last sink of any event.
+		/// </summary>
+		public void remove_SheetBeforeRightClick(_WorkbookEvents_SheetBeforeRightClickEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_SheetBeforeRightClickDelegate != null && ((Delegate)val.m_SheetBeforeRightClickDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for SheetSelectionChange.
+		/// </summary>
+		public void add_SheetSelectionChange(_WorkbookEvents_SheetSelectionChangeEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_SheetSelectionChangeDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching SheetSelectionChange sink. The connection point is released
+		/// when it was the last sink of any event.
+		/// </summary>
+		public void remove_SheetSelectionChange(_WorkbookEvents_SheetSelectionChangeEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_SheetSelectionChangeDelegate != null && ((Delegate)val.m_SheetSelectionChangeDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+        /// <summary>
+        /// Same advise-per-handler pattern as add_BeforeClose, for SheetChange.
+        /// </summary>
+        public void add_SheetChange(_WorkbookEvents_SheetChangeEventHandler handler)
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint == null)
+                {
+                    Init();
+                }
+                int num = (int)0;
+                _WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+                val.m_dwCookie = num;
+                val.m_SheetChangeDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+        }
+
+        /// <summary>
+        /// Removes the first matching SheetChange sink. The connection point is released when it
+        /// was the last sink of any event.
+        /// </summary>
+        public void remove_SheetChange(_WorkbookEvents_SheetChangeEventHandler handler)
+        {
+            lock (this)
+            {
+                if (m_aEventSinkHelpers != null)
+                {
+                    int count = m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < count; i++)
+                    {
+                        _WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+                        if (val.m_SheetChangeDelegate != null && ((Delegate)val.m_SheetChangeDelegate).Equals((object)handler))
+                        {
+                            m_aEventSinkHelpers.RemoveAt(i);
+                            this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+                            if (count == 1)
+                            {
+                                Marshal.ReleaseComObject((object)m_ConnectionPoint);
+                                m_ConnectionPoint = null;
+                                m_aEventSinkHelpers = null;
+                            }
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Same advise-per-handler pattern as add_BeforeClose, for NewSheet.
+        /// </summary>
+        public void add_NewSheet(_WorkbookEvents_NewSheetEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_NewSheetDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching NewSheet sink. The connection point is released when it was
+		/// the last sink of any event.
+		/// </summary>
+		public void remove_NewSheet(_WorkbookEvents_NewSheetEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_NewSheetDelegate != null && ((Delegate)val.m_NewSheetDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for WindowActivate.
+		/// </summary>
+		public void add_WindowActivate(_WorkbookEvents_WindowActivateEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_WindowActivateDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching WindowActivate sink. The connection point is released when it
+		/// was the last sink of any event.
+		/// </summary>
+		public void remove_WindowActivate(_WorkbookEvents_WindowActivateEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_WindowActivateDelegate != null && ((Delegate)val.m_WindowActivateDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for WindowDeactivate.
+		/// </summary>
+		public void add_WindowDeactivate(_WorkbookEvents_WindowDeactivateEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_WindowDeactivateDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching WindowDeactivate sink. The connection point is released when
+		/// it was the last sink of any event.
+		/// </summary>
+		public void remove_WindowDeactivate(_WorkbookEvents_WindowDeactivateEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_WindowDeactivateDelegate != null && ((Delegate)val.m_WindowDeactivateDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for WindowResize.
+		/// </summary>
+		public void add_WindowResize(_WorkbookEvents_WindowResizeEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_WindowResizeDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching WindowResize sink. The connection point is released when it
+		/// was the last sink of any event.
+		/// </summary>
+		public void remove_WindowResize(_WorkbookEvents_WindowResizeEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_WindowResizeDelegate != null && ((Delegate)val.m_WindowResizeDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for SheetNameChanged.
+		/// </summary>
+		public void add_SheetNameChanged(_WorkbookEvents_SheetNameChangedEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_SheetNameChangedDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching SheetNameChanged sink. The connection point is released when
+		/// it was the last sink of any event.
+		/// </summary>
+		public void remove_SheetNameChanged(_WorkbookEvents_SheetNameChangedEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_SheetNameChangedDelegate != null && ((Delegate)val.m_SheetNameChangedDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for BeforePrint.
+		/// </summary>
+		public void add_BeforePrint(_WorkbookEvents_BeforePrintEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_BeforePrintDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching BeforePrint sink. The connection point is released when it
+		/// was the last sink of any event.
+		/// </summary>
+		public void remove_BeforePrint(_WorkbookEvents_BeforePrintEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_BeforePrintDelegate != null && ((Delegate)val.m_BeforePrintDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for CancelPrint.
+		/// </summary>
+		public void add_CancelPrint(_WorkbookEvents_CancelPrintEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_CancelPrintDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching CancelPrint sink. The connection point is released when it
+		/// was the last sink of any event.
+		/// </summary>
+		public void remove_CancelPrint(_WorkbookEvents_CancelPrintEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_CancelPrintDelegate != null && ((Delegate)val.m_CancelPrintDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Same advise-per-handler pattern as add_BeforeClose, for ExecutePrint.
+		/// </summary>
+		public void add_ExecutePrint(_WorkbookEvents_ExecutePrintEventHandler handler)
+		{
+            lock(this)
+			{
+                if (m_ConnectionPoint == null)
+				{
+                    Init();
+                }
+				int num = (int)0;
+				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise((object)val, out num);
+				val.m_dwCookie = num;
+				val.m_ExecutePrintDelegate = handler;
+                m_aEventSinkHelpers.Add((object)val);
+            }
+		}
+
+		/// <summary>
+		/// Removes the first matching ExecutePrint sink. The connection point is released when it
+		/// was the last sink of any event.
+		/// </summary>
+		public void remove_ExecutePrint(_WorkbookEvents_ExecutePrintEventHandler handler)
+		{
+			lock(this)
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (val.m_ExecutePrintDelegate != null && ((Delegate)val.m_ExecutePrintDelegate).Equals((object)handler))
+						{
+							m_aEventSinkHelpers.RemoveAt(i);
+							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							if (count == 1)
+							{
+								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								m_ConnectionPoint = null;
+								m_aEventSinkHelpers = null;
+							}
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// The cast throws InvalidCastException when pObj does not implement
+		/// IConnectionPointContainer. No connection is made until the first add.
+		/// </summary>
+		public _WorkbookEvents_EventProvider(object pObj)
+		{
+			m_ConnectionPointContainer = (IConnectionPointContainer)pObj;
+		}
+
+		/// <summary>
+		/// Unadvises every remaining sink and releases the connection point. Calling it again, or
+		/// before any add, does nothing, and a later add reconnects through Init.
+		/// </summary>
+		public void Dispose()
+		{
+			lock(this)
+			{
+				if (m_ConnectionPoint != null)
+				{
+					if (m_aEventSinkHelpers != null)
+					{
+						foreach (_WorkbookEvents_SinkHelper val in m_aEventSinkHelpers)
+						{
+							// Each sink holds its own cookie, so each one has to be unadvised
+							// separately before the connection point is released.
+							m_ConnectionPoint.Unadvise(val.m_dwCookie);
+						}
+					}
+					Marshal.ReleaseComObject((object)m_ConnectionPoint);
+					m_ConnectionPoint = null;
+					m_aEventSinkHelpers = null;
+				}
+			}
+			GC.SuppressFinalize((object)this);
+		}
+    }
+}

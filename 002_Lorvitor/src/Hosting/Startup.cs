@@ -1,0 +1,4 @@
+namespace Hosting {
+    internal class Startup {
+    }
+}
