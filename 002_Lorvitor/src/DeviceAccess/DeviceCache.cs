@@ -133,7 +133,7 @@ namespace DeviceAccess {
                 return (1);
             }
         
-            session.SetAccessLevel(level);
+            session.SetState(level);
             ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
             return (0);
         }

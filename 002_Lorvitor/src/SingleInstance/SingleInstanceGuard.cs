@@ -1,5 +1,6 @@
 namespace SingleInstance {
     using System;
+    using System.Threading;
     using MemoryTools;
 
     internal static class SingleInstanceGuard {
@@ -53,8 +54,8 @@ namespace SingleInstance {
                                          System.Security.AccessControl.
                                          AccessControlType.Allow);
                 security.AddAccessRule(rule);
-                mutex = new
-                                System.Threading.Mutex(true,
+                mutex =
+                                System.Threading.MutexAcl.Create(true,
                                                        ProcessMemoryHelper.DecodeStringAt(
                                                                              240
                                                                                 ),
@@ -65,7 +66,7 @@ namespace SingleInstance {
             } else if (accessDenied) {
                 try {
                     mutex =
-                        System.Threading.Mutex.OpenExisting(ProcessMemoryHelper.
+                        System.Threading.MutexAcl.OpenExisting(ProcessMemoryHelper.
                                                                 DecodeStringAt(384),
                                                             (System.
                                                                  Security.
