@@ -15,6 +15,7 @@
 
 #define FRAME 32
 #define MAX_KEYS 8
+#define MAX_HANDLES 4096
 #define HANDSHAKE 0x01
 enum { OPEN_SESSION = 1, READ_VALUE, KEEP_ALIVE, RESET, WRITE_CONFIG };
 enum { STATUS_OK = 0, STATUS_BAD_MODE = 2, STATUS_BAD_INT_VALUE = 3 };
@@ -29,6 +30,13 @@ struct caps { int16_t usage, usage_page, input_length, output_length, feature_le
 struct key { char path[256]; unsigned app_id; uint8_t session[4]; uint8_t reply[FRAME]; };
 static struct key keys[MAX_KEYS];
 static int key_count = -1;
+static int handle_keys[MAX_HANDLES]; /* per handle: its key's index + 1 while open, 0 once closed */
+static int handle_count;
+
+static struct key *open_key(intptr_t handle) {
+  if (handle < 1 || handle > handle_count || !handle_keys[handle - 1]) return NULL;
+  return &keys[handle_keys[handle - 1] - 1];
+}
 
 static void load_keys(void) {
   Dl_info self;
@@ -110,11 +118,18 @@ int SetupDiGetDeviceInterfaceDetail(void *set, struct interface_data *data, stru
 intptr_t CreateFile(const char *path, unsigned access, unsigned share, void *security, unsigned creation,
                     unsigned flags, void *template_file) {
   for (int i = 0; i < key_count; i++)
-    if (!strcmp(keys[i].path, path)) return i + 1;
+    if (!strcmp(keys[i].path, path) && handle_count < MAX_HANDLES) {
+      handle_keys[handle_count++] = i + 1;
+      return handle_count;
+    }
   return -1;
 }
 
-int CloseHandle(intptr_t handle) { return 1; }
+int CloseHandle(intptr_t handle) {
+  if (!open_key(handle)) return 0;
+  handle_keys[handle - 1] = 0;
+  return 1;
+}
 
 int HidD_GetPreparsedData(intptr_t handle, intptr_t *preparsed) { *preparsed = handle; return 1; }
 
@@ -127,13 +142,15 @@ int HidP_GetCaps(intptr_t preparsed, struct caps *caps) {
 }
 
 int HidD_SetFeature(intptr_t handle, const uint8_t *report, unsigned length) {
-  if (length < FRAME + 1) return 0;
-  answer(&keys[handle - 1], report + 1);
+  struct key *key = open_key(handle);
+  if (length < FRAME + 1 || !key) return 0;
+  answer(key, report + 1);
   return 1;
 }
 
 int HidD_GetFeature(intptr_t handle, uint8_t *report, unsigned length) {
-  if (length < FRAME + 1) return 0;
-  memcpy(report + 1, keys[handle - 1].reply, FRAME);
+  struct key *key = open_key(handle);
+  if (length < FRAME + 1 || !key) return 0;
+  memcpy(report + 1, key->reply, FRAME);
   return 1;
 }
