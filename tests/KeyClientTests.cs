@@ -5,6 +5,7 @@ using ErrorLog;
 using FrameCoding;
 using Framing;
 using Lorvitor.Net.Apis;
+using Lorvitor.Net.KeyDevice;
 using me7275ybLAj78SCxrt;
 using Responses;
 using Vrx7nKNKCCZjMb7AHg;
@@ -85,6 +86,12 @@ namespace Tests
 			Assert.Equal(0, LorvitorAppApis.LorvitorClose(key));
 			Assert.Equal(1, LorvitorAppApis.LorvitorClose(key + 100));
 			Assert.Equal((long)ErrorCode.invalid_handle, LorvitorAppApis.LorvitorGetLastError());
+
+			// A closed session opens its key again for the next transfer.
+			KeySession session = new KeySession(@"\\?\hid#vid_0925&pid_6b05#7&2a41c0de&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}", 1);
+			Assert.Equal(0, session.Open());
+			session.Close();
+			Assert.Equal(0, session.WriteBlock(new byte[32]));
 		}
 
 		[Fact]

@@ -87,6 +87,7 @@ namespace Lorvitor.Net.KeyDevice
             if (deviceHandle != NativeHid.NativeMethods.InvalidHandleValue)
             {
                 NativeHid.NativeMethods.CloseHandle(deviceHandle);
+                deviceHandle = NativeHid.NativeMethods.InvalidHandleValue;
             }
             return 0L;
         }
