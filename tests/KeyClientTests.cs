@@ -6,12 +6,11 @@ using FrameCoding;
 using Framing;
 using Lorvitor.Net.Apis;
 using Lorvitor.Net.KeyDevice;
-using me7275ybLAj78SCxrt;
+using Protocol;
 using Responses;
-using Vrx7nKNKCCZjMb7AHg;
 using Xunit;
-using DeviceStatus = X8AfBHDFHP60Sr658t.ErrorCode;
-using ErrorCode = pkqAMoEYaoGIfnVoKc.ErrorCode;
+using DeviceStatus = Responses.ErrorCode;
+using ErrorCode = ErrorLog.ErrorCode;
 
 namespace Tests
 {

@@ -1,4 +1,4 @@
-namespace ZZ6py9lik5Cp3557VA {
+namespace DeviceAccess {
     /// <summary>
     /// State of a key session. DeviceCache.CheckAccessLevel lets a session through when its state
     /// is at most the level asked for, so Unlocked comes first.

@@ -61,12 +61,12 @@ namespace DeviceAccess {
             KeySession session;
             session = FindSession(id);
             if (session == null) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.invalid_handle);
+                ErrorLogger.Record(ErrorLog.ErrorCode.invalid_handle);
                 return;
             }
             session.Close();
             sessions.Remove(session);
-            ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
+            ErrorLogger.Record(ErrorLog.ErrorCode.success);
         
         }
         internal long CloseAll() {
@@ -83,72 +83,72 @@ namespace DeviceAccess {
             KeySession session;
             session = FindSession(id);
             if (session == null) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.invalid_handle);
+                ErrorLogger.Record(ErrorLog.ErrorCode.invalid_handle);
                 return (1);
             }
             if (0 != session.WriteBlock(request)) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.failed_sending);
+                ErrorLogger.Record(ErrorLog.ErrorCode.failed_sending);
                 return (1);
             }
         
             if (delay > 0)
                 System.Threading.Thread.Sleep(delay);
             if (0 != session.ReadBlock(ref response)) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.failed_receiving);
+                ErrorLogger.Record(ErrorLog.ErrorCode.failed_receiving);
                 return (2);
             }
         
-            ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
+            ErrorLogger.Record(ErrorLog.ErrorCode.success);
             return (0);
         }
         internal long Write(long id, byte[] data) {
             KeySession session;
             session = FindSession(id);
             if (session == null) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.invalid_handle);
+                ErrorLogger.Record(ErrorLog.ErrorCode.invalid_handle);
                 return (1);
             }
         
             session.StoreData(data);
-            ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
+            ErrorLogger.Record(ErrorLog.ErrorCode.success);
             return (0);
         }
         internal byte[] Read(long id) {
             KeySession session;
             session = FindSession(id);
             if (session == null) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.invalid_handle);
+                ErrorLogger.Record(ErrorLog.ErrorCode.invalid_handle);
                 return (null);
             }
         
-            ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
+            ErrorLogger.Record(ErrorLog.ErrorCode.success);
             return (session.GetDataBuffer());
         }
         internal long SetAccessLevel(long id,
-                                  ZZ6py9lik5Cp3557VA.AccessLevel level) {
+                                  DeviceAccess.AccessLevel level) {
             KeySession session;
             session = FindSession(id);
             if (session == null) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.invalid_handle);
+                ErrorLogger.Record(ErrorLog.ErrorCode.invalid_handle);
                 return (1);
             }
         
             session.SetState(level);
-            ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
+            ErrorLogger.Record(ErrorLog.ErrorCode.success);
             return (0);
         }
-        internal long CheckAccessLevel(long id, ZZ6py9lik5Cp3557VA.AccessLevel level) {
+        internal long CheckAccessLevel(long id, DeviceAccess.AccessLevel level) {
             KeySession session = FindSession(id);
             if (session == null) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.invalid_handle);
+                ErrorLogger.Record(ErrorLog.ErrorCode.invalid_handle);
                 return (1);
             }
             if ((int) level < (int) session.GetState()) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.no_multiple_connection);
+                ErrorLogger.Record(ErrorLog.ErrorCode.no_multiple_connection);
                 return (2);
             }
         
-            ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
+            ErrorLogger.Record(ErrorLog.ErrorCode.success);
             return (0);
         }
         internal long GetIdAt(int index) {

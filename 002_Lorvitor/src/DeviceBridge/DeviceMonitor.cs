@@ -54,11 +54,11 @@ namespace DeviceBridge
       Array.Resize( ref ids, ( int )count );
       if ( count == 0 )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.DeviceNotFound );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.DeviceNotFound );
         return 1L;
       }
 
-      ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.NoError );
+      ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.NoError );
       return 0L;
     }
 
@@ -70,10 +70,10 @@ namespace DeviceBridge
 
       response = new byte[ 8 ];
 
-      result = this.SendCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.OpenSession, 0, null, response );
+      result = this.SendCommand( id, Protocol.HidCommand.OpenSession, 0, null, response );
       if ( result != 0 )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.CryptFailed );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.CryptFailed );
         return 1L;
       }
       sessionKey = new byte[ 4 ];
@@ -84,13 +84,13 @@ namespace DeviceBridge
       if ( result != 0 )
         return 2L;
 
-      ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.NoError );
+      ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.NoError );
       return 0L;
     }
 
     internal long RequestStatus( long id )
     {
-      return this.SendCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.KeepAlive, 0, null, null );
+      return this.SendCommand( id, Protocol.HidCommand.KeepAlive, 0, null, null );
     }
 
     internal long ReadValue( long id, ref uint value )
@@ -102,7 +102,7 @@ namespace DeviceBridge
         return 1L;
 
       response = new byte[ 4 ];
-      result = this.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.ReadValue, 0, null, response );
+      result = this.ExchangeCommand( id, Protocol.HidCommand.ReadValue, 0, null, response );
 
       if ( result == 0 )
         value = BitConverter.ToUInt32( response, 0 );
@@ -110,36 +110,36 @@ namespace DeviceBridge
       return result;
     }
 
-    internal long SendCommand( long id, Vrx7nKNKCCZjMb7AHg.HidCommand command, byte parameter, byte[] input, byte[] output )
+    internal long SendCommand( long id, Protocol.HidCommand command, byte parameter, byte[] input, byte[] output )
     {
       byte[] key = new byte[ 4 ] { 0x00, 0x00, 0x00, 0x00 };
-      return this.Transfer( id, me7275ybLAj78SCxrt.FrameKind.Handshake, command, parameter, input, output, key );
+      return this.Transfer( id, Protocol.FrameKind.Handshake, command, parameter, input, output, key );
     }
 
-    internal long ExchangeCommand( long id, Vrx7nKNKCCZjMb7AHg.HidCommand command, byte parameter, byte[] input, byte[] output )
+    internal long ExchangeCommand( long id, Protocol.HidCommand command, byte parameter, byte[] input, byte[] output )
     {
       byte[] key = this.deviceCache.Read( id );
 
       if ( key == null )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.SessionNotOpen );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.SessionNotOpen );
         return 1L;
       }
 
-      return this.Transfer( id, me7275ybLAj78SCxrt.FrameKind.Session, command, parameter, input, output, key );
+      return this.Transfer( id, Protocol.FrameKind.Session, command, parameter, input, output, key );
     }
 
-    internal long SetState( long id, ZZ6py9lik5Cp3557VA.AccessLevel level )
+    internal long SetState( long id, DeviceAccess.AccessLevel level )
     {
       return this.deviceCache.SetAccessLevel( id, level );
     }
 
-    internal long CheckState( long id, ZZ6py9lik5Cp3557VA.AccessLevel level )
+    internal long CheckState( long id, DeviceAccess.AccessLevel level )
     {
       return this.deviceCache.CheckAccessLevel( id, level );
     }
 
-    private long Transfer( long id, me7275ybLAj78SCxrt.FrameKind kind, Vrx7nKNKCCZjMb7AHg.HidCommand command, byte parameter, byte[] input, byte[] output, byte[] key )
+    private long Transfer( long id, Protocol.FrameKind kind, Protocol.HidCommand command, byte parameter, byte[] input, byte[] output, byte[] key )
     {
       byte[] request;
       byte[] response;
@@ -184,7 +184,7 @@ namespace DeviceBridge
         SingleInstance.SingleInstanceGuard.Release();
       }
 
-      ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.NoError );
+      ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.NoError );
       return 0L;
     }
   }

@@ -20,25 +20,25 @@ namespace DeviceCommands
 
       Array.Copy( data, buffer, buffer.Length );
 
-      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.WriteConfig, 0, buffer, null ) )
+      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.WriteConfig, 0, buffer, null ) )
       {
-        DeviceController.monitor.SetState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Locked );
+        DeviceController.monitor.SetState( id, DeviceAccess.AccessLevel.Locked );
         return 1L;
       }
       else
       {
-        DeviceController.monitor.SetState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Unlocked );
+        DeviceController.monitor.SetState( id, DeviceAccess.AccessLevel.Unlocked );
         return 0L;
       }
     }
 
     internal long Reset( long id )
     {
-      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.Reset, 0, null, null ) )
+      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.Reset, 0, null, null ) )
         return 1L;
       else
       {
-        DeviceController.monitor.SetState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Locked );
+        DeviceController.monitor.SetState( id, DeviceAccess.AccessLevel.Locked );
         return 0L;
       }
     }
@@ -49,14 +49,14 @@ namespace DeviceCommands
 
       Array.Copy( data, buffer, data.Length );
 
-      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.WriteKey, 0, buffer, null ) )
+      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.WriteKey, 0, buffer, null ) )
       {
-        DeviceController.monitor.SetState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Locked );
+        DeviceController.monitor.SetState( id, DeviceAccess.AccessLevel.Locked );
         return 1L;
       }
       else
       {
-        DeviceController.monitor.SetState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Unlocked );
+        DeviceController.monitor.SetState( id, DeviceAccess.AccessLevel.Unlocked );
         return 0L;
       }
     }
@@ -67,20 +67,20 @@ namespace DeviceCommands
 
       Array.Copy( data, buffer, data.Length );
 
-      if ( 0 != DeviceController.monitor.CheckState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Unlocked ) )
+      if ( 0 != DeviceController.monitor.CheckState( id, DeviceAccess.AccessLevel.Unlocked ) )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.AccessDenied );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.AccessDenied );
         return 1L;
       }
 
-      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.WriteChallenge, 0, buffer, null ) )
+      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.WriteChallenge, 0, buffer, null ) )
       {
-        DeviceController.monitor.SetState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Locked );
+        DeviceController.monitor.SetState( id, DeviceAccess.AccessLevel.Locked );
         return 2L;
       }
       else
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.NoError );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.NoError );
         return 0L;
       }
     }
@@ -90,20 +90,20 @@ namespace DeviceCommands
       byte[] buffer = new byte[ 8 ];
 
       Array.Copy( data, buffer, data.Length );
-      if ( 0 != DeviceController.monitor.CheckState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Unlocked ) )
+      if ( 0 != DeviceController.monitor.CheckState( id, DeviceAccess.AccessLevel.Unlocked ) )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.AccessDenied );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.AccessDenied );
         return 1L;
       }
 
-      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.WriteResponse, 0, buffer, null ) )
+      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.WriteResponse, 0, buffer, null ) )
       {
-        DeviceController.monitor.SetState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Locked );
+        DeviceController.monitor.SetState( id, DeviceAccess.AccessLevel.Locked );
         return 2L;
       }
       else
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.NoError );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.NoError );
         return 0L;
       }
     }
@@ -112,75 +112,75 @@ namespace DeviceCommands
     {
       if ( data.Length > 8 )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.InvalidLength );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.InvalidLength );
         return 1L;
       }
 
-      if ( 0 != DeviceController.monitor.CheckState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Unlocked ) )
+      if ( 0 != DeviceController.monitor.CheckState( id, DeviceAccess.AccessLevel.Unlocked ) )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.AccessDenied );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.AccessDenied );
         return 2L;
       }
 
-      return DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.WriteData, 0, data, null );
+      return DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.WriteData, 0, data, null );
     }
 
     internal long ReadData( long id, byte[] data )
     {
       if ( data.Length > 8 )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.InvalidLength );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.InvalidLength );
         return 1L;
       }
 
-      if ( 0 != DeviceController.monitor.CheckState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Unlocked ) )
+      if ( 0 != DeviceController.monitor.CheckState( id, DeviceAccess.AccessLevel.Unlocked ) )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.AccessDenied );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.AccessDenied );
         return 2L;
       }
 
-      return DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.ReadData, 0, null, data );
+      return DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.ReadData, 0, null, data );
     }
 
     internal long WriteRecord( long id, byte index, byte[] data )
     {
       if ( data.Length > 16 )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.InvalidLength );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.InvalidLength );
         return 1L;
       }
 
-      if ( 0 != DeviceController.monitor.CheckState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Unlocked ) )
+      if ( 0 != DeviceController.monitor.CheckState( id, DeviceAccess.AccessLevel.Unlocked ) )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.AccessDenied );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.AccessDenied );
         return 2L;
       }
 
-      return DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.WriteRecord, index, data, null );
+      return DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.WriteRecord, index, data, null );
     }
 
     internal long ReadRecord( long id, byte index, byte[] data )
     {
       if ( data.Length > 16 )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.InvalidLength );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.InvalidLength );
         return 1L;
       }
 
-      if ( 0 != DeviceController.monitor.CheckState( id, ZZ6py9lik5Cp3557VA.AccessLevel.Unlocked ) )
+      if ( 0 != DeviceController.monitor.CheckState( id, DeviceAccess.AccessLevel.Unlocked ) )
       {
-        ErrorLog.ErrorLogger.Record( pkqAMoEYaoGIfnVoKc.ErrorCode.AccessDenied );
+        ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.AccessDenied );
         return 2L;
       }
 
-      return DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.ReadRecord, index, null, data );
+      return DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.ReadRecord, index, null, data );
     }
 
     internal long ReadInfo( long id, ref long first, ref long fourth, ref long second, ref long third )
     {
       byte[] response = new byte[ 16 ];
 
-      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Vrx7nKNKCCZjMb7AHg.HidCommand.ReadInfo, 0, null, response ) )
+      if ( 0 != DeviceController.monitor.ExchangeCommand( id, Protocol.HidCommand.ReadInfo, 0, null, response ) )
         return 1;
 
       first = BitConverter.ToInt16( response, 0 );

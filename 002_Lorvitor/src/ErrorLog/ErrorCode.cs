@@ -1,4 +1,4 @@
-namespace pkqAMoEYaoGIfnVoKc {
+namespace ErrorLog {
     /// <summary>
     /// Codes that ErrorLogger keeps and LorvitorGetLastError returns. Every success member is 0,
     /// which ErrorLogger.Record takes as "no error".

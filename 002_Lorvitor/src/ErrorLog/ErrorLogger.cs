@@ -4,9 +4,9 @@ namespace ErrorLog
 {
   static class ErrorLogger
   {
-    private static List<pkqAMoEYaoGIfnVoKc.ErrorCode> errors = new List<pkqAMoEYaoGIfnVoKc.ErrorCode>();
+    private static List<ErrorLog.ErrorCode> errors = new List<ErrorLog.ErrorCode>();
 
-    internal static long Record( pkqAMoEYaoGIfnVoKc.ErrorCode code )
+    internal static long Record( ErrorLog.ErrorCode code )
     {
       if ( code == 0 )
         ( ErrorLogger.errors ).Clear();

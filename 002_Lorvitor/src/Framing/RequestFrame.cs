@@ -4,9 +4,8 @@ namespace Framing {
     using Checksums;
     using ErrorLog;
     using FrameCoding;
-    using me7275ybLAj78SCxrt;
+    using Protocol;
     using Responses;
-    using Vrx7nKNKCCZjMb7AHg;
 
     internal class RequestFrame {
         private byte frameType;
@@ -40,12 +39,12 @@ namespace Framing {
         }
         internal long Validate(ResponseFrame response) {
             if (response.FrameType() != FrameType()) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.error_authority);
+                ErrorLogger.Record(ErrorLog.ErrorCode.error_authority);
                 return (1);
             }
         
             if (Counter() != response.SessionId()) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.error_data);
+                ErrorLogger.Record(ErrorLog.ErrorCode.error_data);
                 return (4);
             }
         
@@ -54,39 +53,39 @@ namespace Framing {
                 return (5);
             }
         
-            ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
+            ErrorLogger.Record(ErrorLog.ErrorCode.success);
             return (0);
         }
         private void RecordDeviceError(byte code) {
-            X8AfBHDFHP60Sr658t.ErrorCode deviceError;
-            deviceError = (X8AfBHDFHP60Sr658t.ErrorCode) code;
+            Responses.ErrorCode deviceError;
+            deviceError = (Responses.ErrorCode) code;
             switch (deviceError) {
-              case X8AfBHDFHP60Sr658t.ErrorCode.PROC_ERROR_BUSY:
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.busy);
+              case Responses.ErrorCode.PROC_ERROR_BUSY:
+                ErrorLogger.Record(ErrorLog.ErrorCode.busy);
                 break;
-              case X8AfBHDFHP60Sr658t.ErrorCode.PROC_ERROR_BAD_MODE:
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.bad_mode);
+              case Responses.ErrorCode.PROC_ERROR_BAD_MODE:
+                ErrorLogger.Record(ErrorLog.ErrorCode.bad_mode);
                 break;
-              case X8AfBHDFHP60Sr658t.ErrorCode.PROC_ERROR_BAD_INT_VALUE:
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.int_value);
+              case Responses.ErrorCode.PROC_ERROR_BAD_INT_VALUE:
+                ErrorLogger.Record(ErrorLog.ErrorCode.int_value);
                 break;
-              case X8AfBHDFHP60Sr658t.ErrorCode.PROC_ERROR_TOO_FEW_PARAMS:
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.few_params);
+              case Responses.ErrorCode.PROC_ERROR_TOO_FEW_PARAMS:
+                ErrorLogger.Record(ErrorLog.ErrorCode.few_params);
                 break;
-              case X8AfBHDFHP60Sr658t.ErrorCode.PROC_ERROR_TOO_MANY_PARAMS:
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.many_params);
+              case Responses.ErrorCode.PROC_ERROR_TOO_MANY_PARAMS:
+                ErrorLogger.Record(ErrorLog.ErrorCode.many_params);
                 break;
-              case X8AfBHDFHP60Sr658t.ErrorCode.PROC_ERROR_FILE_NOT_FOUND:
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.file_not_found);
+              case Responses.ErrorCode.PROC_ERROR_FILE_NOT_FOUND:
+                ErrorLogger.Record(ErrorLog.ErrorCode.file_not_found);
                 break;
-              case X8AfBHDFHP60Sr658t.ErrorCode.PROC_ERROR_CANT_CREATE_FILE:
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.create_file);
+              case Responses.ErrorCode.PROC_ERROR_CANT_CREATE_FILE:
+                ErrorLogger.Record(ErrorLog.ErrorCode.create_file);
                 break;
-              case (X8AfBHDFHP60Sr658t.ErrorCode) 128:
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.un_def_client_ack);
+              case (Responses.ErrorCode) 128:
+                ErrorLogger.Record(ErrorLog.ErrorCode.un_def_client_ack);
                 break;
               default:
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.un_def_error_ack);
+                ErrorLogger.Record(ErrorLog.ErrorCode.un_def_error_ack);
                 break;
             }
         

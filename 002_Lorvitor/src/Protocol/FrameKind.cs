@@ -1,4 +1,4 @@
-namespace me7275ybLAj78SCxrt {
+namespace Protocol {
     /// <summary>
     /// First byte of a frame: a handshake frame is coded with the zero key, a session frame with the
     /// session key that OpenSession handed out.

@@ -1,4 +1,4 @@
-namespace Vrx7nKNKCCZjMb7AHg {
+namespace Protocol {
     /// <summary>
     /// Command byte of a request frame; the key answers with the same byte.
     /// </summary>

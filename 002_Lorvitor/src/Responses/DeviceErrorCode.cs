@@ -1,4 +1,4 @@
-namespace X8AfBHDFHP60Sr658t {
+namespace Responses {
     /// <summary>
     /// Status byte of a response frame; 0 is success.
     /// </summary>

@@ -2,7 +2,7 @@ namespace Responses {
     using System;
     using ErrorLog;
     using FrameCoding;
-    using me7275ybLAj78SCxrt;
+    using Protocol;
 
     internal class ResponseFrame {
         private byte frameType;
@@ -27,7 +27,7 @@ namespace Responses {
             counter = BitConverter.ToInt16(frame, offset);
             offset += 2;
             checksum = frame[offset];
-            ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
+            ErrorLogger.Record(ErrorLog.ErrorCode.success);
             return (0);
         }
         internal long Verify(FrameKind kind, byte[] frame,
@@ -38,11 +38,11 @@ namespace Responses {
                 return (1);
         
             if (checksum != decoded[decoded.Length - 1]) {
-                ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.error_authenticator);
+                ErrorLogger.Record(ErrorLog.ErrorCode.error_authenticator);
                 return (2);
             }
         
-            ErrorLogger.Record(pkqAMoEYaoGIfnVoKc.ErrorCode.success);
+            ErrorLogger.Record(ErrorLog.ErrorCode.success);
             return (0);
         }
         internal FrameKind FrameType() {

@@ -1,8 +1,8 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
-using pkqAMoEYaoGIfnVoKc;
-using ZZ6py9lik5Cp3557VA;
+using ErrorLog;
+using DeviceAccess;
 
 namespace Lorvitor.Net.KeyDevice
 {
