@@ -52,7 +52,7 @@ namespace DeviceAccess {
                 int position;
                 position = 0;
                 foreach (KeySession session in sessions)
-                    ids[position++] = session.GetTimeout();
+                    ids[position++] = session.GetId();
             }
         
             return (sessions.Count);
@@ -153,7 +153,7 @@ namespace DeviceAccess {
         }
         internal long GetIdAt(int index) {
             if (index < sessions.Count)
-                return (sessions[index].GetTimeout());
+                return (sessions[index].GetId());
 
             return (0);
         
@@ -177,7 +177,7 @@ namespace DeviceAccess {
         }
         private KeySession FindSession(long id) {
             foreach (KeySession session in sessions)
-                if (session.GetTimeout() == id)
+                if (session.GetId() == id)
                     return (session);
 
 

@@ -43,13 +43,13 @@ namespace Framing {
                 return (1);
             }
         
-            if (Counter() != response.SessionId()) {
+            if (Counter() != response.Counter()) {
                 ErrorLogger.Record(ErrorLog.ErrorCode.error_data);
                 return (4);
             }
         
-            if (response.Sequence() != 0) {
-                RecordDeviceError(response.Sequence());
+            if (response.Status() != 0) {
+                RecordDeviceError(response.Status());
                 return (5);
             }
         
@@ -119,7 +119,7 @@ namespace Framing {
         internal FrameKind FrameType() {
             return ((FrameKind) frameType);
         }
-        internal byte KeyKind() {
+        internal byte Command() {
             return (command);
         }
         internal byte Sequence() {

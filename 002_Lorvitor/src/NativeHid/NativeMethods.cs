@@ -43,16 +43,16 @@ namespace NativeHid
     }
 
     [DllImport( "hid.dll", SetLastError = true )]
-    internal static extern void HidD_GetHidGuid( out Guid p0 );
+    internal static extern void HidD_GetHidGuid( out Guid hidGuid );
 
     [DllImport( "setupapi.dll", SetLastError = true )]
-    internal static extern IntPtr SetupDiGetClassDevs( ref Guid p0, [MarshalAs( UnmanagedType.LPStr )] string p1, IntPtr p2, uint p3 );
+    internal static extern IntPtr SetupDiGetClassDevs( ref Guid classGuid, [MarshalAs( UnmanagedType.LPStr )] string enumerator, IntPtr parentWindow, uint flags );
 
     [DllImport( "setupapi.dll", SetLastError = true )]
-    internal static extern int SetupDiDestroyDeviceInfoList( IntPtr p0 );
+    internal static extern int SetupDiDestroyDeviceInfoList( IntPtr deviceInfoSet );
 
     [DllImport( "setupapi.dll", SetLastError = true )]
-    internal static extern bool SetupDiEnumDeviceInterfaces( IntPtr p0, uint p1, ref Guid p2, uint p3, ref DeviceInterfaceData p4 );
+    internal static extern bool SetupDiEnumDeviceInterfaces( IntPtr deviceInfoSet, uint deviceInfoData, ref Guid interfaceClassGuid, uint memberIndex, ref DeviceInterfaceData interfaceData );
 
     [StructLayout( LayoutKind.Sequential, Pack = 1 )]
     internal struct TransferBlock
@@ -74,7 +74,7 @@ namespace NativeHid
     }
 
     [DllImport( "setupapi.dll", SetLastError = true )]
-    internal static extern bool SetupDiGetDeviceInterfaceDetail( IntPtr p0, ref DeviceInterfaceData p1, IntPtr p2, uint p3, ref uint p4, IntPtr p5 );
+    internal static extern bool SetupDiGetDeviceInterfaceDetail( IntPtr deviceInfoSet, ref DeviceInterfaceData interfaceData, IntPtr detail, uint detailSize, ref uint requiredSize, IntPtr deviceInfoData );
 
     [StructLayout( LayoutKind.Sequential, Pack = 1 )]
     internal struct DeviceInterfaceDetail
@@ -85,13 +85,13 @@ namespace NativeHid
     }
 
     [DllImport( "setupapi.dll", SetLastError = true )]
-    internal static extern bool SetupDiGetDeviceInterfaceDetail( IntPtr p0, ref DeviceInterfaceData p1, ref DeviceInterfaceDetail p2, uint p3, ref uint p4, IntPtr p5 );
+    internal static extern bool SetupDiGetDeviceInterfaceDetail( IntPtr deviceInfoSet, ref DeviceInterfaceData interfaceData, ref DeviceInterfaceDetail detail, uint detailSize, ref uint requiredSize, IntPtr deviceInfoData );
 
     [DllImport( "user32.dll", SetLastError = true )]
-    internal static extern IntPtr RegisterDeviceNotification( IntPtr p0, DeviceNotifyParams p1, uint p2 );
+    internal static extern IntPtr RegisterDeviceNotification( IntPtr recipient, DeviceNotifyParams notifyParams, uint flags );
 
     [DllImport( "user32.dll", SetLastError = true )]
-    internal static extern bool UnregisterDeviceNotification( IntPtr p0 );
+    internal static extern bool UnregisterDeviceNotification( IntPtr handle );
 
     public static int ActiveFlag = 1;
     public static int ReadyFlag = 0;
@@ -114,10 +114,10 @@ namespace NativeHid
     }
 
     [DllImport( "hid.dll", SetLastError = true )]
-    internal static extern bool HidD_GetPreparsedData( IntPtr p0, out IntPtr p1 );
+    internal static extern bool HidD_GetPreparsedData( IntPtr deviceHandle, out IntPtr preparsedData );
 
     [DllImport( "hid.dll", SetLastError = true )]
-    internal static extern bool HidD_FreePreparsedData( ref IntPtr p0 );
+    internal static extern bool HidD_FreePreparsedData( ref IntPtr preparsedData );
 
     [StructLayout( LayoutKind.Sequential, Pack = 1 )]
     internal struct HidCapabilities
@@ -142,19 +142,19 @@ namespace NativeHid
     }
 
     [DllImport( "hid.dll", SetLastError = true )]
-    internal static extern Int32 HidP_GetCaps( IntPtr p0, out HidCapabilities p1 );
+    internal static extern Int32 HidP_GetCaps( IntPtr preparsedData, out HidCapabilities caps );
 
     [DllImport( "hid.dll", SetLastError = true )]
-    internal static extern int HidD_SetFeature( IntPtr p0, byte[] p1, uint p2 );
+    internal static extern int HidD_SetFeature( IntPtr deviceHandle, byte[] report, uint reportLength );
 
     [DllImport( "hid.dll", SetLastError = true )]
-    internal static extern int HidD_GetFeature( IntPtr p0, byte[] p1, uint p2 );
+    internal static extern int HidD_GetFeature( IntPtr deviceHandle, byte[] report, uint reportLength );
 
     [DllImport( "kernel32.dll", SetLastError = true )]
-    internal static extern IntPtr CreateFile( [MarshalAs( UnmanagedType.LPStr )] string p0, uint p1, uint p2, IntPtr p3, uint p4, uint p5, IntPtr p6 );
+    internal static extern IntPtr CreateFile( [MarshalAs( UnmanagedType.LPStr )] string fileName, uint desiredAccess, uint shareMode, IntPtr securityAttributes, uint creationDisposition, uint flagsAndAttributes, IntPtr templateFile );
 
     [DllImport( "kernel32.dll", SetLastError = true )]
-    internal static extern Int32 CloseHandle( IntPtr p0 );
+    internal static extern Int32 CloseHandle( IntPtr handle );
 
     internal static Guid HidClassGuid()
     {

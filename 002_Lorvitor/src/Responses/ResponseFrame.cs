@@ -48,10 +48,10 @@ namespace Responses {
         internal FrameKind FrameType() {
             return ((FrameKind) frameType);
         }
-        internal byte Sequence() {
+        internal byte Status() {
             return (status);
         }
-        internal short SessionId() {
+        internal short Counter() {
             return (counter);
         }
         internal byte[] Payload() {

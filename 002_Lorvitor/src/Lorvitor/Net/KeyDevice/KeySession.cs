@@ -25,12 +25,12 @@ namespace Lorvitor.Net.KeyDevice
             }
         }
 
-        internal KeySession(string path, long timeoutValue)
+        internal KeySession(string path, long idValue)
         {
             deviceHandle = NativeHid.NativeMethods.InvalidHandleValue;
             dataBuffer = new byte[4];
             devicePath = path;
-            timeout = timeoutValue;
+            id = idValue;
         }
 
         internal long AddRef()
@@ -163,13 +163,13 @@ namespace Lorvitor.Net.KeyDevice
         }
 
         
-        internal uint GetVendorId()
+        internal uint GetOutputReportLength()
         {
             return outputReportLength;
         }
 
         
-        internal uint GetHardwareId()
+        internal uint GetInputReportLength()
         {
             return inputReportLength;
         }
@@ -193,9 +193,9 @@ namespace Lorvitor.Net.KeyDevice
         }
 
         
-        internal long GetTimeout()
+        internal long GetId()
         {
-            return timeout;
+            return id;
         }
 
         
@@ -222,7 +222,7 @@ namespace Lorvitor.Net.KeyDevice
         private long refCount;
         private IntPtr deviceHandle;
         private string devicePath;
-        private long timeout;
+        private long id;
         private AccessLevel state;
         private byte[] dataBuffer;
     }
