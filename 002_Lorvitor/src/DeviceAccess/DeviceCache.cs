@@ -39,11 +39,9 @@ namespace DeviceAccess {
                     index++;
                 }
             } catch (Exception error) {
-                ApplicationException wrapped;
-                wrapped = new ApplicationException(ProcessMemoryHelper.DecodeStringAt(46) +
+                throw new ApplicationException(ProcessMemoryHelper.DecodeStringAt(46) +
                                                   Marshal.GetLastWin32Error(),
                                               error);
-                throw wrapped;
             } finally {
                 NativeMethods.SetupDiDestroyDeviceInfoList(deviceInfoSet);
             }
@@ -143,7 +141,7 @@ namespace DeviceAccess {
                 ErrorLogger.Record(ErrorLog.ErrorCode.invalid_handle);
                 return (1);
             }
-            if ((int) level < (int) session.GetState()) {
+            if (level < session.GetState()) {
                 ErrorLogger.Record(ErrorLog.ErrorCode.no_multiple_connection);
                 return (2);
             }

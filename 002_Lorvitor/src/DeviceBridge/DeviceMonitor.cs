@@ -76,7 +76,7 @@ namespace DeviceBridge
         ErrorLog.ErrorLogger.Record( ErrorLog.ErrorCode.CryptFailed );
         return 1L;
       }
-      sessionKey = new byte[ 4 ];
+      sessionKey = new byte[ FrameCoding.FrameCodec.KeyLength ];
 
       Array.Copy( response, 2, sessionKey, 0, sessionKey.Length );
       result = this.deviceCache.Write( id, sessionKey );
@@ -112,7 +112,7 @@ namespace DeviceBridge
 
     internal long SendCommand( long id, Protocol.HidCommand command, byte parameter, byte[] input, byte[] output )
     {
-      byte[] key = new byte[ 4 ] { 0x00, 0x00, 0x00, 0x00 };
+      byte[] key = new byte[ FrameCoding.FrameCodec.KeyLength ] { 0x00, 0x00, 0x00, 0x00 };
       return this.Transfer( id, Protocol.FrameKind.Handshake, command, parameter, input, output, key );
     }
 

@@ -9,16 +9,16 @@ namespace ErrorLog
     internal static long Record( ErrorLog.ErrorCode code )
     {
       if ( code == 0 )
-        ( ErrorLogger.errors ).Clear();
+        ErrorLogger.errors.Clear();
       else
-        ( ErrorLogger.errors ).Add( code );
+        ErrorLogger.errors.Add( code );
 
-      return ( ErrorLogger.errors ).Count;
+      return ErrorLogger.errors.Count;
     }
 
     internal static long GetFirst()
     {
-      return ( ErrorLogger.errors ).Count > 0 ? ( int )ErrorLogger.errors[ 0 ] : 0L;
+      return ErrorLogger.errors.Count > 0 ? ( int )ErrorLogger.errors[ 0 ] : 0L;
     }
   }
 }

@@ -20,7 +20,7 @@ namespace Lorvitor.Net.KeyDevice
             {
                 Close();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -28,7 +28,7 @@ namespace Lorvitor.Net.KeyDevice
         internal KeySession(string path, long idValue)
         {
             deviceHandle = NativeHid.NativeMethods.InvalidHandleValue;
-            dataBuffer = new byte[4];
+            dataBuffer = new byte[FrameCoding.FrameCodec.KeyLength];
             devicePath = path;
             id = idValue;
         }
@@ -47,7 +47,7 @@ namespace Lorvitor.Net.KeyDevice
         }
         internal long Open()
         {
-            deviceHandle = NativeHid.NativeMethods.CreateFile(devicePath, 3221225472U, 3U, IntPtr.Zero, 3U, 0U, IntPtr.Zero);
+            deviceHandle = NativeHid.NativeMethods.CreateFile(devicePath, NativeHid.NativeMethods.GenericRead | NativeHid.NativeMethods.GenericWrite, NativeHid.NativeMethods.FileShareReadWrite, IntPtr.Zero, 3U, NativeHid.NativeMethods.NoFlags, IntPtr.Zero);
             if (deviceHandle == NativeHid.NativeMethods.InvalidHandleValue)
             {
                 state = AccessLevel.None;
@@ -68,7 +68,7 @@ namespace Lorvitor.Net.KeyDevice
                     outputReportLength = (uint)caps.OutputReportByteLength;
                     featureReportLength = (uint)caps.FeatureReportByteLength;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return 3L;
                 }
@@ -104,7 +104,7 @@ namespace Lorvitor.Net.KeyDevice
                 array[index] = 0;
             if (NativeHid.NativeMethods.ReadyFlag != NativeHid.NativeMethods.HidD_GetFeature(deviceHandle, array, GetBlockSize()))
             {
-                for (int index = 0; index < (long)(ulong)(GetBlockSize() - 1U); ++index)
+                for (int index = 0; index < GetBlockSize() - 1U; ++index)
                     buffer[index] = array[index + 1];
                 Array.Resize(ref buffer, (int)GetBlockSize() - 1);
                 ErrorLog.ErrorLogger.Record(ErrorCode.Success);
@@ -130,9 +130,9 @@ namespace Lorvitor.Net.KeyDevice
             }
             array = new byte[256];
             for (index1 = 0; index1 < 256; ++index1)
-                array[index1] = (byte)0;
-            array[0] = (byte)0;
-            for (index2 = 0; index2 < (long)(ulong)(this.GetBlockSize() - 1U); ++index2)
+                array[index1] = 0;
+            array[0] = 0;
+            for (index2 = 0; index2 < this.GetBlockSize() - 1U; ++index2)
             {
                 array[index2 + 1] = buffer[index2];
             }
