@@ -8,7 +8,7 @@ namespace ET
 	/// COM-imported dual interface. Calls bind to vtable slots in declaration order, so members
 	/// must not be reordered, removed or inserted.
 	/// </summary>
-	[TypeLibType((short)4160)]
+	[TypeLibType(4160)]
 	[Guid("45541057-5750-5300-4B49-4E47534F4654")]
 
 	[ComImport]
@@ -49,28 +49,28 @@ namespace ET
 		/// Placeholder slots. They keep the later members at the right vtable offsets and must stay
 		/// even though nothing calls them.
 		/// </summary>
-		[TypeLibFunc((short)64)]
+		[TypeLibFunc(64)]
 		[DispId(268435201)]
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		void zimp_DispObj_Reserved1();
 
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-		[TypeLibFunc((short)64)]
+		[TypeLibFunc(64)]
 		[DispId(268435202)]
 		void zimp_DispObj_Reserved2();
 
 		[DispId(268435203)]
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-		[TypeLibFunc((short)64)]
+		[TypeLibFunc(64)]
 		void zimp_DispObj_Reserved3();
 
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		[DispId(268435204)]
-		[TypeLibFunc((short)64)]
+		[TypeLibFunc(64)]
 		void zimp_DispObj_Reserved4();
 
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-		[TypeLibFunc((short)64)]
+		[TypeLibFunc(64)]
 		[DispId(268435205)]
 		void zimp_DispObj_Reserved5();
 
@@ -91,7 +91,7 @@ namespace ET
 		{
 			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 			[DispId(1610809344)]
-			[TypeLibFunc((short)64)]
+			[TypeLibFunc(64)]
 			[return: MarshalAs(UnmanagedType.BStr)]
 			get;
 		}
@@ -99,7 +99,7 @@ namespace ET
 		[DispId(1610809345)]
 		string Comments
 		{
-			[TypeLibFunc((short)64)]
+			[TypeLibFunc(64)]
 			[DispId(1610809345)]
 			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 			[return: MarshalAs(UnmanagedType.BStr)]
@@ -153,7 +153,7 @@ namespace ET
 			[return: MarshalAs(UnmanagedType.BStr)]
 			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 			[DispId(1610809351)]
-			[TypeLibFunc((short)64)]
+			[TypeLibFunc(64)]
 			get;
 		}
 

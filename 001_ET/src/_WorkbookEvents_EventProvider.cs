@@ -41,7 +41,7 @@ namespace ET
             IConnectionPoint tmp = null;
             Guid guid = new Guid(new byte[] { 3, 32, 84, 69, 80, 87, 0, 83, 75, 73, 78, 71, 83, 79, 70, 84 });
             m_ConnectionPointContainer.FindConnectionPoint(ref guid, out tmp);
-            m_ConnectionPoint = (IConnectionPoint)tmp;
+            m_ConnectionPoint = tmp;
             m_aEventSinkHelpers = new ArrayList();
         }
 
@@ -61,15 +61,15 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
                 // Advise runs before anything is recorded. If it throws, the list is left
                 // unchanged and no cookie is kept.
-                m_ConnectionPoint.Advise((object)val, out num);
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				// The cookie is the only way to detach this sink later through Unadvise.
-				val.m_dwCookie = num;
-				val.m_BeforeCloseDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_BeforeCloseDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -90,17 +90,17 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
 						// Sinks created for other events leave this delegate null and are skipped.
-						if (val.m_BeforeCloseDelegate != null && ((Delegate)val.m_BeforeCloseDelegate).Equals((object)handler))
+						if (sinkHelper.m_BeforeCloseDelegate != null && sinkHelper.m_BeforeCloseDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							// With no sinks left, the connection point is released and both fields
 							// are nulled, so the next add calls Init again.
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -123,12 +123,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_BeforeSaveDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_BeforeSaveDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -145,14 +145,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_BeforeSaveDelegate != null && ((Delegate)val.m_BeforeSaveDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_BeforeSaveDelegate != null && sinkHelper.m_BeforeSaveDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -174,12 +174,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_OpenDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_OpenDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -196,14 +196,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_OpenDelegate != null && ((Delegate)val.m_OpenDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_OpenDelegate != null && sinkHelper.m_OpenDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -225,12 +225,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_ActivateDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_ActivateDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -247,14 +247,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_ActivateDelegate != null && ((Delegate)val.m_ActivateDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_ActivateDelegate != null && sinkHelper.m_ActivateDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -276,12 +276,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_DeactivateDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_DeactivateDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -298,14 +298,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_DeactivateDelegate != null && ((Delegate)val.m_DeactivateDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_DeactivateDelegate != null && sinkHelper.m_DeactivateDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -327,12 +327,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_SheetActivateDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_SheetActivateDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -349,14 +349,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_SheetActivateDelegate != null && ((Delegate)val.m_SheetActivateDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_SheetActivateDelegate != null && sinkHelper.m_SheetActivateDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -378,12 +378,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_SheetDeactivateDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_SheetDeactivateDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -400,14 +400,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_SheetDeactivateDelegate != null && ((Delegate)val.m_SheetDeactivateDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_SheetDeactivateDelegate != null && sinkHelper.m_SheetDeactivateDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -429,12 +429,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_SheetBeforeDoubleClickDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_SheetBeforeDoubleClickDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -451,14 +451,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_SheetBeforeDoubleClickDelegate != null && ((Delegate)val.m_SheetBeforeDoubleClickDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_SheetBeforeDoubleClickDelegate != null && sinkHelper.m_SheetBeforeDoubleClickDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -480,12 +480,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_SheetBeforeRightClickDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_SheetBeforeRightClickDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -502,14 +502,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_SheetBeforeRightClickDelegate != null && ((Delegate)val.m_SheetBeforeRightClickDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_SheetBeforeRightClickDelegate != null && sinkHelper.m_SheetBeforeRightClickDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -531,12 +531,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_SheetSelectionChangeDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_SheetSelectionChangeDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -553,14 +553,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_SheetSelectionChangeDelegate != null && ((Delegate)val.m_SheetSelectionChangeDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_SheetSelectionChangeDelegate != null && sinkHelper.m_SheetSelectionChangeDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -582,12 +582,12 @@ namespace ET
                 {
                     Init();
                 }
-                int num = (int)0;
-                _WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-                val.m_dwCookie = num;
-                val.m_SheetChangeDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+                int cookie = 0;
+                _WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+                sinkHelper.m_SheetChangeDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
         }
 
@@ -604,14 +604,14 @@ namespace ET
                     int count = m_aEventSinkHelpers.Count;
                     for (int i = 0; i < count; i++)
                     {
-                        _WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-                        if (val.m_SheetChangeDelegate != null && ((Delegate)val.m_SheetChangeDelegate).Equals((object)handler))
+                        _WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+                        if (sinkHelper.m_SheetChangeDelegate != null && sinkHelper.m_SheetChangeDelegate.Equals(handler))
                         {
                             m_aEventSinkHelpers.RemoveAt(i);
-                            this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+                            this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                             if (count == 1)
                             {
-                                Marshal.ReleaseComObject((object)m_ConnectionPoint);
+                                Marshal.ReleaseComObject(m_ConnectionPoint);
                                 m_ConnectionPoint = null;
                                 m_aEventSinkHelpers = null;
                             }
@@ -633,12 +633,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_NewSheetDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_NewSheetDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -655,14 +655,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_NewSheetDelegate != null && ((Delegate)val.m_NewSheetDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_NewSheetDelegate != null && sinkHelper.m_NewSheetDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -684,12 +684,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_WindowActivateDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_WindowActivateDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -706,14 +706,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_WindowActivateDelegate != null && ((Delegate)val.m_WindowActivateDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_WindowActivateDelegate != null && sinkHelper.m_WindowActivateDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -735,12 +735,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_WindowDeactivateDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_WindowDeactivateDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -757,14 +757,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_WindowDeactivateDelegate != null && ((Delegate)val.m_WindowDeactivateDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_WindowDeactivateDelegate != null && sinkHelper.m_WindowDeactivateDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -786,12 +786,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_WindowResizeDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_WindowResizeDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -808,14 +808,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_WindowResizeDelegate != null && ((Delegate)val.m_WindowResizeDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_WindowResizeDelegate != null && sinkHelper.m_WindowResizeDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -837,12 +837,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_SheetNameChangedDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_SheetNameChangedDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -859,14 +859,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_SheetNameChangedDelegate != null && ((Delegate)val.m_SheetNameChangedDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_SheetNameChangedDelegate != null && sinkHelper.m_SheetNameChangedDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -888,12 +888,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_BeforePrintDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_BeforePrintDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -910,14 +910,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_BeforePrintDelegate != null && ((Delegate)val.m_BeforePrintDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_BeforePrintDelegate != null && sinkHelper.m_BeforePrintDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -939,12 +939,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_CancelPrintDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_CancelPrintDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -961,14 +961,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_CancelPrintDelegate != null && ((Delegate)val.m_CancelPrintDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_CancelPrintDelegate != null && sinkHelper.m_CancelPrintDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -990,12 +990,12 @@ namespace ET
 				{
                     Init();
                 }
-				int num = (int)0;
-				_WorkbookEvents_SinkHelper val = new _WorkbookEvents_SinkHelper();
-                m_ConnectionPoint.Advise((object)val, out num);
-				val.m_dwCookie = num;
-				val.m_ExecutePrintDelegate = handler;
-                m_aEventSinkHelpers.Add((object)val);
+				int cookie = 0;
+				_WorkbookEvents_SinkHelper sinkHelper = new _WorkbookEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+				sinkHelper.m_dwCookie = cookie;
+				sinkHelper.m_ExecutePrintDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
 		}
 
@@ -1012,14 +1012,14 @@ namespace ET
 					int count = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < count; i++)
 					{
-						_WorkbookEvents_SinkHelper val = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (val.m_ExecutePrintDelegate != null && ((Delegate)val.m_ExecutePrintDelegate).Equals((object)handler))
+						_WorkbookEvents_SinkHelper sinkHelper = (_WorkbookEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (sinkHelper.m_ExecutePrintDelegate != null && sinkHelper.m_ExecutePrintDelegate.Equals(handler))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
-							this.m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 							if (count == 1)
 							{
-								Marshal.ReleaseComObject((object)m_ConnectionPoint);
+								Marshal.ReleaseComObject(m_ConnectionPoint);
 								m_ConnectionPoint = null;
 								m_aEventSinkHelpers = null;
 							}
@@ -1051,19 +1051,19 @@ namespace ET
 				{
 					if (m_aEventSinkHelpers != null)
 					{
-						foreach (_WorkbookEvents_SinkHelper val in m_aEventSinkHelpers)
+						foreach (_WorkbookEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
 						{
 							// Each sink holds its own cookie, so each one has to be unadvised
 							// separately before the connection point is released.
-							m_ConnectionPoint.Unadvise(val.m_dwCookie);
+							m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 						}
 					}
-					Marshal.ReleaseComObject((object)m_ConnectionPoint);
+					Marshal.ReleaseComObject(m_ConnectionPoint);
 					m_ConnectionPoint = null;
 					m_aEventSinkHelpers = null;
 				}
 			}
-			GC.SuppressFinalize((object)this);
+			GC.SuppressFinalize(this);
 		}
     }
 }
